@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CreditCardReader.Interfaces
+{
+    public interface INavigationService
+    {
+        void Init(INavigation navigation);
+        void PushModalAsync(Page page, bool animated);
+        void PopModalAsync(bool animated);
+    }
+}
