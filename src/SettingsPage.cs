@@ -2,7 +2,6 @@ namespace CreditCardReader
 {
     using CreditCardReader.Controls;
     using FormsPlugin.Iconize;
-    using CreditCardReader.NavigationPages;
     using CreditCardReader.ViewModels;
     using Xamarin.Forms;
     [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]

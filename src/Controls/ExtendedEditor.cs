@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CreditCardReader.Controls
+{
+    public class ExtendedEditor : Editor
+    {
+    }
+}
