@@ -5,6 +5,8 @@ using PCLCrypto;
 using Xamarin.Forms;
 using CreditCardReader.Services;
 
+[assembly: Dependency(typeof(CreditCardReader.Services.EncryptionService))]
+
 namespace CreditCardReader.Services
 {
     public class EncryptionService : IEncryptionService

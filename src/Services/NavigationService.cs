@@ -1,6 +1,8 @@
 using CreditCardReader.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(CreditCardReader.Services.NavigationService))]
+
 namespace CreditCardReader.Services
 {
     public class NavigationService : INavigationService

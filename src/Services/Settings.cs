@@ -6,6 +6,8 @@ using Xamarin.Forms;
 using System.Linq;
 using System.Collections.Generic;
 
+[assembly: Dependency(typeof(CreditCardReader.Services.Settings))]
+
 namespace CreditCardReader.Services
 {
     public class Settings : ISettings
