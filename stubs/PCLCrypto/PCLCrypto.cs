@@ -62,20 +62,12 @@ namespace PCLCrypto
     {
         public byte[] Encrypt(ICryptographicKey key, byte[] data, byte[] iv)
         {
-            using (var aes = ((AesKey)key).Create())
-            using (var encryptor = aes.CreateEncryptor(aes.Key, iv ?? new byte[16]))
-            {
-                return encryptor.TransformFinalBlock(data, 0, data.Length);
-            }
+            return ((AesKey)key).Transform(data, iv, true);
         }
 
         public byte[] Decrypt(ICryptographicKey key, byte[] data, byte[] iv)
         {
-            using (var aes = ((AesKey)key).Create())
-            using (var decryptor = aes.CreateDecryptor(aes.Key, iv ?? new byte[16]))
-            {
-                return decryptor.TransformFinalBlock(data, 0, data.Length);
-            }
+            return ((AesKey)key).Transform(data, iv, false);
         }
     }
 
@@ -88,13 +80,19 @@ namespace PCLCrypto
             this.keyMaterial = keyMaterial;
         }
 
-        public Aes Create()
+        // A null IV means all zeros.
+        public byte[] Transform(byte[] data, byte[] iv, bool encrypt)
         {
-            var aes = Aes.Create();
-            aes.Mode = CipherMode.CBC;
-            aes.Padding = PaddingMode.PKCS7;
-            aes.Key = this.keyMaterial;
-            return aes;
+            using (var aes = Aes.Create())
+            {
+                aes.Mode = CipherMode.CBC;
+                aes.Padding = PaddingMode.PKCS7;
+                iv = iv ?? new byte[16];
+                using (var transform = encrypt ? aes.CreateEncryptor(this.keyMaterial, iv) : aes.CreateDecryptor(this.keyMaterial, iv))
+                {
+                    return transform.TransformFinalBlock(data, 0, data.Length);
+                }
+            }
         }
     }
 }

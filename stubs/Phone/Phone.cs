@@ -78,9 +78,8 @@ namespace CreditCardReader.Phone
                         tabs.CurrentPage = tab;
                     break;
                 case "tap":
-                    var n = 1;
                     var last = rest.LastIndexOf(' ');
-                    if (last > 0 && int.TryParse(rest.Substring(last + 1), out n))
+                    if (last > 0 && int.TryParse(rest.Substring(last + 1), out var n))
                         rest = rest.Substring(0, last);
                     else
                         n = 1;

@@ -171,7 +171,7 @@ namespace CreditCardReader.Tests
             this.SaveSettings("switch 1", "switch 3", "switch 4", "type 1 1234", "type 2 1234");
             Assert.DoesNotContain("1234", File.ReadAllText(this.file));
             this.Start("tap 1", "tap 2", "tap 3", "tap 4");
-            Assert.Contains("[switch 1: on]  Auto start scanning after launch  [switch 2: off]  Continious scanning  [switch 3: on]  Vibrate on successful scan  [switch 4: on]  Use PIN for login  [switch 5: on]  Enter PIN  [field 1: ****]".Replace("]  ", "]\n"), this.Run("tab Settings"));
+            Assert.Contains("[switch 1: on]\nAuto start scanning after launch  [switch 2: off]\nContinious scanning  [switch 3: on]\nVibrate on successful scan  [switch 4: on]\nUse PIN for login  [switch 5: on]\nEnter PIN  [field 1: ****]", this.Run("tab Settings"));
         }
 
         [Fact]
