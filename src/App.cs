@@ -15,7 +15,7 @@ namespace CreditCardReader
         {
             InitializeComponent();
 
-            var tabbedPage = new FormsPlugin.Iconize.IconTabbedPage();
+            var tabbedPage = new IconTabbedPage();
             // Home must stay the first child, because the auto scan below casts Children[0] to
             // MainPage.
             tabbedPage.Children.Add(new MainPage() { Icon = "fa-home", Title = "Home" });
@@ -28,13 +28,12 @@ namespace CreditCardReader
             {
                 // hide all the tabs and content of TabbedPage when showing PIN Page
                 // we need that in order to handle back click navigation to home screen instead to PIN page in case the pin is disabled
-                var tabbedPageWithPin = tabbedPage;
                 var pinPage = new PINPage();
                 // The PIN page sits modally above the tabs, so leaving it returns to the tabs
                 // rather than to a separate root. The push is not awaited.
-                tabbedPageWithPin.Navigation.PushModalAsync(pinPage);
+                tabbedPage.Navigation.PushModalAsync(pinPage);
 
-                MainPage = tabbedPageWithPin;
+                MainPage = tabbedPage;
             }
             else
             {
