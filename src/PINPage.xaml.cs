@@ -15,8 +15,7 @@ namespace CreditCardReader
             InitializeComponent ();
 
             NavigationPage.SetHasNavigationBar(this, false);
-            var settings = new PinAuthViewModel();
-	        BindingContext = settings;
+	        BindingContext = new PinAuthViewModel();
         }
 
         protected override bool OnBackButtonPressed()
