@@ -106,8 +106,7 @@ namespace CreditCardReader.Services
                         var encryptedHistory = Application.Current.Properties[SettingTypes.History].ToString();
                         if (encryptedHistory.Length <= 4)
                             return new List<Card>();
-                        return DependencyService.Get<IEncryptionService>().Decrypt((string)Application.Current.Properties
-                                      [SettingTypes.History]).Split('\n')
+                        return DependencyService.Get<IEncryptionService>().Decrypt(encryptedHistory).Split('\n')
                             .Select(cardData => { return new Card(cardData); }).ToList();
                     }
                 }
