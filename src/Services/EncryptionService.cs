@@ -57,8 +57,8 @@ namespace CreditCardReader.Services
                 ICryptographicKey key = WinRTCrypto.SymmetricKeyAlgorithmProvider.OpenAlgorithm(SymmetricAlgorithm.AesCbcPkcs7).CreateSymmetricKey(derivedKey);
 
                 var bytes = Convert.FromBase64String(data);
-                byte[] buffDencrypt = WinRTCrypto.CryptographicEngine.Decrypt(key, bytes, null);
-                return Encoding.UTF8.GetString(buffDencrypt, 0, buffDencrypt.Length);
+                byte[] buffDecrypt = WinRTCrypto.CryptographicEngine.Decrypt(key, bytes, null);
+                return Encoding.UTF8.GetString(buffDecrypt, 0, buffDecrypt.Length);
             }
             catch { }
 
