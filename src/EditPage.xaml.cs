@@ -3,8 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CreditCardReader
 {
-	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class EditPage : global::Xamarin.Forms.ContentPage
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class EditPage : ContentPage
 	{
 		public EditPage ()
 		{

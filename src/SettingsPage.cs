@@ -4,8 +4,8 @@ namespace CreditCardReader
     using FormsPlugin.Iconize;
     using CreditCardReader.ViewModels;
     using Xamarin.Forms;
-    [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class SettingsPage : global::Xamarin.Forms.ContentPage
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class SettingsPage : ContentPage
     {
 		public SettingsPage ()
 		{
